@@ -79,6 +79,14 @@ public class DragSystem : MonoBehaviour
 
     void StopHover()
     {
+        if (hoverObject == null)
+        {
+            return;
+        }
+
+        hoverObject.localPosition = hoverStartLocalPosition;
+        hoverObject.localScale = hoverStartScale;
+        hoverObject = null;
     }
 
     private bool TryGrabCard()
@@ -161,6 +169,8 @@ public class DragSystem : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        HoverEffect();
+
         //If mouse is clicked
         if (Input.GetMouseButtonDown(0))
         {
