@@ -17,6 +17,7 @@ public class TextBox : MonoBehaviour
         if (Instance != null)
         {
             Debug.LogWarning("Can only have one textbox");
+            Destroy(this);
             return;
         }
 

@@ -36,7 +36,7 @@ namespace UnityEngine
         public override bool Equals(object other) => ReferenceEquals(this, other);
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
 
-        public static void Destroy(Object obj, float t = 0) => Engine.destroys.Add(((GameObject)obj, Engine.time + t));
+        public static void Destroy(Object obj, float t = 0) => Engine.destroys.Add((obj, Engine.time + t));
 
         public static T FindObjectOfType<T>() where T : Object =>
             Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().FirstOrDefault();
@@ -410,14 +410,15 @@ namespace UnityEngine
         public static string sceneName;
         public static float time;
 
-        internal static readonly List<(GameObject obj, float due)> destroys = new List<(GameObject, float)>();
+        internal static readonly List<(Object obj, float due)> destroys = new List<(Object, float)>();
         internal static string pendingScene;
         internal static bool loading;
         static GameObject mouseOver;
 
         /// <summary>
         /// Destroys the scene's objects and builds the named scene; its objects wake once all are
-        /// built, as when the engine loads a scene file.
+        /// built, as when the engine loads a scene file, and what they destroy goes before the first
+        /// frame.
         /// </summary>
         public static void LoadScene(string name)
         {
@@ -430,6 +431,7 @@ namespace UnityEngine
             loading = false;
             foreach (var obj in objects.ToList())
                 Wake(obj);
+            Sweep();
         }
 
         /// <summary>
@@ -478,11 +480,7 @@ namespace UnityEngine
                 behaviour.Send("Update");
 
             Input.wasHeld = Input.mouseHeld;
-            foreach (var destroy in destroys.Where(d => d.due <= time).ToList())
-            {
-                destroys.Remove(destroy);
-                Kill(destroy.obj);
-            }
+            Sweep();
             if (pendingScene != null)
             {
                 var name = pendingScene;
@@ -495,6 +493,31 @@ namespace UnityEngine
         {
             foreach (var behaviour in obj.components.OfType<MonoBehaviour>().ToList())
                 behaviour.Send(message);
+        }
+
+        /// <summary>
+        /// Destroys the objects and components that are due.
+        /// </summary>
+        static void Sweep()
+        {
+            foreach (var destroy in destroys.Where(d => d.due <= time).ToList())
+            {
+                destroys.Remove(destroy);
+                if (destroy.obj is Component component)
+                    Remove(component);
+                else
+                    Kill((GameObject)destroy.obj);
+            }
+        }
+
+        static void Remove(Component component)
+        {
+            if (component.destroyed)
+                return;
+            if (component is MonoBehaviour behaviour && behaviour.awoken)
+                behaviour.Send("OnDestroy");
+            component.destroyed = true;
+            component.gameObject.components.Remove(component);
         }
 
         static void Kill(GameObject obj)

@@ -39,6 +39,11 @@ public class JobTests
         Assert.Equal(new[] { "Picture (-3, -3.5): sprite Firewood", "Picture (-2, -3.5): sprite Berries", "Picture (-1, -3.5): sprite Plank" }, Cards(screen));
         Assert.Null(Line(screen, "ScrollLeft"));
         Assert.StartsWith("unknown command: fly\n== Game ==", Program.Run("fly"));
+
+        // A second text box in the scene gives way to the first.
+        UnityEngine.Engine.scenes["Game"] += () => new UnityEngine.GameObject("Spare").AddComponent<TextBox>();
+        UnityEngine.Engine.LoadScene("Game");
+        Assert.Contains("\"You are being rescued in 7 days.", Line(Program.Run("wait 0.1"), "TextBox"));
     }
 
     [Fact]
