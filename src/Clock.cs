@@ -96,10 +96,10 @@ public class Clock : MonoBehaviour
     {
         // Minute hand turns 6 degrees per minute; the hour hand adds 30 per hour plus half a
         // degree per minute, so 3:30 gives 180 and 105.
-        float frameRot = minutes * 360f / 60;
+        float minuteRot = minutes * 360f / 60;
 
-        float hourRot = (hours % 12) * 360f / 12f + frameRot / 12;
+        float hourRot = (hours % 12) * 360f / 12f + minuteRot / 12;
 
-        return (frameRot, hourRot);
+        return (minuteRot, hourRot);
     }
 }
