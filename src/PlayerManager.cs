@@ -154,39 +154,21 @@ public class PlayerManager : MonoBehaviour
     /// </summary>
     public void ApplyStatsChange(StatsChange change, Action action)
     {
-        float buildingChange = 0;
-        float hungerChange = 0;
-        float energyChange = 0;
-        float temperatureChange = 0;
-        int minutes = 0;
-        int hours = 0;
-        int days = 0;
-        string text = "";
-        buildingChange = change.BuildingChange;
-        hungerChange = change.HungerChange;
-        energyChange = change.EnergyChange;
-        temperatureChange = change.TemperatureChange;
-
-        minutes = change.Minutes;
-        hours = change.Hours;
-        days = change.Days;
-        text = change.TextboxText;
-        
         // E.g. 1 day 2 hours 5 minutes gives 1565 minutes of decay.
-        int totalMinutes = minutes + ((days * 24 + hours) * 60);
+        int totalMinutes = change.Minutes + ((change.Days * 24 + change.Hours) * 60);
         // Set before any modifier so a death names this action.
         DeathAction = action;
         // If several stats reach zero, the last checked one wins: temperature over energy over
         // hunger over building.
-        ModifyBuildingHealth(buildingChange);
-        ModifyHunger(hungerChange - totalMinutes * hungerFallPerMinute);
-        ModifyEnergy(energyChange);
-        ModifyTemperature(temperatureChange - totalMinutes * temperatureFallPerMinute);
+        ModifyBuildingHealth(change.BuildingChange);
+        ModifyHunger(change.HungerChange - totalMinutes * hungerFallPerMinute);
+        ModifyEnergy(change.EnergyChange);
+        ModifyTemperature(change.TemperatureChange - totalMinutes * temperatureFallPerMinute);
 
         // Time moves after stats, so a death and a win in one call both queue scene loads.
-        Clock.Instance.AddTime(minutes, hours, days);
+        Clock.Instance.AddTime(change.Minutes, change.Hours, change.Days);
 
-        TextBox.Instance.AddText(text);
+        TextBox.Instance.AddText(change.TextboxText);
     }
 
     /// <summary>
