@@ -96,7 +96,7 @@ public class HandSystem : MonoBehaviour
                 break;
             }
 
-            Vector2 offset = (Vector2.right * distanceBetweenCards * ((i - startIndex)));
+            Vector2 offset = Vector2.right * distanceBetweenCards * (i - startIndex);
             hand[i].transform.position = pos + offset;
         }
 

@@ -41,8 +41,7 @@ public class ScavengeSystem : MonoBehaviour
         int cardAmount = Random.Range(minCardAmount, maxCardAmount);
         for (int i = 0; i < cardAmount; i++)
         {
-            var cardList = new List<CardTemplate>();
-            handSystem.TryAddCard(CreateCard(), out cardList);
+            handSystem.TryAddCard(CreateCard(), out _);
         }
 
         handSystem.PlaceCards();
