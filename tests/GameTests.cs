@@ -5,9 +5,9 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job, played on the Game scene through the console's own commands.
+/// One test for each thing the player does, played on the Game scene through the console's own commands.
 /// </summary>
-public class JobTests
+public class GameTests
 {
     static string Line(string screen, string name) => screen.Split('\n').FirstOrDefault(l => l.StartsWith(name + " ("));
 
